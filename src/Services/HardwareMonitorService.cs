@@ -261,15 +261,14 @@ namespace HardwareVoltageUtility.Services
                             if (name.Contains("memory"))
                                 data.RAMUsagePercent = value;
                             break;
-                        // Order matters: the total is built from "available" plus whatever RAMUsed
-                        // already holds in GB, so "used" must arrive first. With 8192 MB used then
-                        // 8192 MB available, RAMUsed becomes 8 and RAMTotal becomes (8192 + 8) /
-                        // 1024, about 8.0 GB rather than 16.
+                        // Order matters: the total is "available" in GB plus whatever RAMUsed
+                        // already holds, so "used" must arrive first. With 8192 MB used then
+                        // 8192 MB available, RAMUsed becomes 8 and RAMTotal 16 GB.
                         case SensorType.SmallData:
                             if (name.Contains("used"))
                                 data.RAMUsed = value / 1024f; // Convert MB to GB
                             else if (name.Contains("available"))
-                                data.RAMTotal = (value + data.RAMUsed) / 1024f; // Convert MB to GB
+                                data.RAMTotal = value / 1024f + data.RAMUsed; // Convert MB to GB
                             break;
                     }
                 }
@@ -299,10 +298,9 @@ namespace HardwareVoltageUtility.Services
             data.GPULoad = (float)(25 + Math.Sin(time / 22) * 35 + _random.NextDouble() * 10);
             data.GPUPower = (float)(65 + Math.Sin(time / 28) * 45 + _random.NextDouble() * 15);
             
-            // The simulated RAM figures are in MB (16384 total, roughly 2048 to 7168 used), while
-            // real readings are converted to GB, so the two sources differ in scale by 1024.
-            data.RAMTotal = 16384f;
-            data.RAMUsed = (float)(4096 + Math.Sin(time / 60) * 2048 + _random.NextDouble() * 1024);
+            // The simulated RAM figures are in GB like real readings: 16 total, roughly 2 to 7 used.
+            data.RAMTotal = 16f;
+            data.RAMUsed = (float)(4 + Math.Sin(time / 60) * 2 + _random.NextDouble());
             data.RAMUsagePercent = (data.RAMUsed / data.RAMTotal) * 100;
             
             data.CPUFanRPM = (float)(1200 + Math.Sin(time / 20) * 400 + _random.NextDouble() * 200);
