@@ -2,6 +2,7 @@ using HardwareVoltageUtility.Commands;
 using HardwareVoltageUtility.Services;
 using System;
 using System.ComponentModel;
+using System.Diagnostics;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Media;
@@ -174,6 +175,11 @@ namespace HardwareVoltageUtility.ViewModels
             StopLoggingCommand = new RelayCommand(_ => StopLogging());
             ExportCPUVoltageCommand = new RelayCommand(_ => ExportCPUVoltageGraph());
             ExportGPUTempCommand = new RelayCommand(_ => ExportGPUTempGraph());
+            // Read into the fields: the setters would switch the power plan and touch the registry.
+            _highPerformanceMode = Properties.Settings.Default.HighPerformanceMode;
+            _showGraphs = Properties.Settings.Default.ShowGraphs;
+            _autoStart = Properties.Settings.Default.AutoStart;
+            _updateInterval = Properties.Settings.Default.UpdateInterval;
             LoadCrosshairSettings();
         }
 
@@ -268,12 +274,27 @@ namespace HardwareVoltageUtility.ViewModels
 
         private void ApplyHighPerformanceMode(bool enable)
         {
+            try
+            {
+                Process.Start(new ProcessStartInfo("powercfg", enable ? "/setactive SCHEME_MIN" : "/setactive SCHEME_BALANCED")
+                    { CreateNoWindow = true, UseShellExecute = false });
+            }
+            catch { }
             MessageBox.Show(enable ? "High Performance Mode enabled." : "High Performance Mode disabled.", 
                 "Power Plan", MessageBoxButton.OK, MessageBoxImage.Information);
         }
 
         private void SetAutoStart(bool enable)
         {
+            try
+            {
+                using var runKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(@"Software\Microsoft\Windows\CurrentVersion\Run", true);
+                if (enable)
+                    runKey?.SetValue("HardwareVoltageUtility", $"\"{Environment.ProcessPath}\"");
+                else
+                    runKey?.DeleteValue("HardwareVoltageUtility", false);
+            }
+            catch { }
         }
 
         private void SaveSettings()
