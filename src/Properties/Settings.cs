@@ -72,5 +72,19 @@ namespace HardwareVoltageUtility.Properties
             get => (int)this[nameof(UpdateInterval)];
             set => this[nameof(UpdateInterval)] = value;
         }
+
+        [UserScopedSetting, DefaultSettingValue("80")]
+        public int CpuAlertThreshold
+        {
+            get => (int)this[nameof(CpuAlertThreshold)];
+            set => this[nameof(CpuAlertThreshold)] = value;
+        }
+
+        [UserScopedSetting, DefaultSettingValue("85")]
+        public int GpuAlertThreshold
+        {
+            get => (int)this[nameof(GpuAlertThreshold)];
+            set => this[nameof(GpuAlertThreshold)] = value;
+        }
     }
 }

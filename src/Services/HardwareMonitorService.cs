@@ -22,7 +22,7 @@ namespace HardwareVoltageUtility.Services
         private bool _isLogging;
         private readonly object _lockObject = new object();
         private int _updateIntervalMs = 1000;
-        private readonly Random _random = new Random();
+        private readonly Random _random = Random.Shared;
 
         public event Action<HardwareData>? DataUpdated;
 
@@ -54,7 +54,8 @@ namespace HardwareVoltageUtility.Services
             _updateIntervalMs = intervalMs;
             _isMonitoring = true;
             // Due time 0 makes the first reading immediate. A System.Threading.Timer does not wait
-            // for a slow tick, so ticks may overlap and share _csvWriter and _random.
+            // for a slow tick, so ticks may overlap: _csvWriter is used under the lock, and
+            // Random.Shared is safe across threads.
             _updateTimer = new Timer(_ => UpdateData(), null, 0, _updateIntervalMs);
         }
 
@@ -67,27 +68,34 @@ namespace HardwareVoltageUtility.Services
         }
 
         /// <summary>
-        /// Overwrites any existing file at the path. If opening fails, logging simply stays off and
-        /// no error reaches the caller.
+        /// Closes a log that is already running, then overwrites any existing file at the path.
+        /// If opening fails, logging simply stays off and no error reaches the caller.
         /// </summary>
         public void StartLogging(string filePath)
         {
-            try
+            lock (_lockObject)
             {
-                _csvWriter = new StreamWriter(filePath);
-                _csvWriter.WriteLine("Timestamp,CPU_Temp,CPU_Voltage,CPU_Load,CPU_Power,GPU_Temp,GPU_Voltage,GPU_Load,GPU_Power,RAM_Used,RAM_Total,RAM_Usage_Percent,CPU_Fan_RPM,GPU_Fan_RPM");
-                _isLogging = true;
-            }
-            catch (Exception)
-            {
+                StopLogging();
+                try
+                {
+                    _csvWriter = new StreamWriter(filePath);
+                    _csvWriter.WriteLine("Timestamp,CPU_Temp,CPU_Voltage,CPU_Load,CPU_Power,GPU_Temp,GPU_Voltage,GPU_Load,GPU_Power,RAM_Used,RAM_Total,RAM_Usage_Percent,CPU_Fan_RPM,GPU_Fan_RPM");
+                    _isLogging = true;
+                }
+                catch (Exception)
+                {
+                }
             }
         }
 
         public void StopLogging()
         {
-            _csvWriter?.Close();
-            _csvWriter = null;
-            _isLogging = false;
+            lock (_lockObject)
+            {
+                _csvWriter?.Close();
+                _csvWriter = null;
+                _isLogging = false;
+            }
         }
 
         private void UpdateData()
@@ -138,20 +146,23 @@ namespace HardwareVoltageUtility.Services
             }
 
             // Log to CSV if enabled
-            if (_isLogging && _csvWriter != null)
+            lock (_lockObject)
             {
-                try
+                if (_isLogging && _csvWriter != null)
                 {
-                    // Only the time of day is written, so rows from sessions spanning midnight
-                    // cannot be ordered by the timestamp alone.
-                    _csvWriter.WriteLine($"{data.Timestamp:HH:mm:ss},{data.CPUTemperature:F1},{data.CPUVoltage:F3},{data.CPULoad:F0},{data.CPUPower:F1},{data.GPUTemperature:F1},{data.GPUVoltage:F3},{data.GPULoad:F0},{data.GPUPower:F1},{data.RAMUsed:F0},{data.RAMTotal:F0},{data.RAMUsagePercent:F0},{data.CPUFanRPM:F0},{data.GPUFanRPM:F0}");
-                    // Flushing each row keeps the file readable while recording runs, and limits
-                    // loss to the last row if the process ends.
-                    _csvWriter.Flush();
-                }
-                catch (Exception)
-                {
-                    // Continue monitoring
+                    try
+                    {
+                        // Only the time of day is written, so rows from sessions spanning midnight
+                        // cannot be ordered by the timestamp alone.
+                        _csvWriter.WriteLine($"{data.Timestamp:HH:mm:ss},{data.CPUTemperature:F1},{data.CPUVoltage:F3},{data.CPULoad:F0},{data.CPUPower:F1},{data.GPUTemperature:F1},{data.GPUVoltage:F3},{data.GPULoad:F0},{data.GPUPower:F1},{data.RAMUsed:F0},{data.RAMTotal:F0},{data.RAMUsagePercent:F0},{data.CPUFanRPM:F0},{data.GPUFanRPM:F0}");
+                        // Flushing each row keeps the file readable while recording runs, and limits
+                        // loss to the last row if the process ends.
+                        _csvWriter.Flush();
+                    }
+                    catch (Exception)
+                    {
+                        // Continue monitoring
+                    }
                 }
             }
 
@@ -290,12 +301,12 @@ namespace HardwareVoltageUtility.Services
 
             data.CPUTemperature = (float)(45 + Math.Sin(time / 30) * 15 + _random.NextDouble() * 5);
             data.CPUVoltage = (float)(1.1 + Math.Sin(time / 45) * 0.1 + _random.NextDouble() * 0.05);
-            data.CPULoad = (float)(30 + Math.Sin(time / 20) * 40 + _random.NextDouble() * 10);
+            data.CPULoad = (float)Math.Max(0, 30 + Math.Sin(time / 20) * 40 + _random.NextDouble() * 10);
             data.CPUPower = (float)(45 + Math.Sin(time / 25) * 30 + _random.NextDouble() * 10);
             
             data.GPUTemperature = (float)(50 + Math.Sin(time / 35) * 15 + _random.NextDouble() * 5);
             data.GPUVoltage = (float)(0.9 + Math.Sin(time / 40) * 0.08 + _random.NextDouble() * 0.04);
-            data.GPULoad = (float)(25 + Math.Sin(time / 22) * 35 + _random.NextDouble() * 10);
+            data.GPULoad = (float)Math.Max(0, 25 + Math.Sin(time / 22) * 35 + _random.NextDouble() * 10);
             data.GPUPower = (float)(65 + Math.Sin(time / 28) * 45 + _random.NextDouble() * 15);
             
             // The simulated RAM figures are in GB like real readings: 16 total, roughly 2 to 7 used.

@@ -180,6 +180,8 @@ namespace HardwareVoltageUtility.ViewModels
             _showGraphs = Properties.Settings.Default.ShowGraphs;
             _autoStart = Properties.Settings.Default.AutoStart;
             _updateInterval = Properties.Settings.Default.UpdateInterval;
+            _cpuAlertThreshold = Properties.Settings.Default.CpuAlertThreshold;
+            _gpuAlertThreshold = Properties.Settings.Default.GpuAlertThreshold;
             LoadCrosshairSettings();
         }
 
@@ -238,9 +240,9 @@ namespace HardwareVoltageUtility.ViewModels
             if (saveFileDialog.ShowDialog() == true)
             {
                 _hardwareService.StartLogging(saveFileDialog.FileName);
-                IsLogging = true;
-                MessageBox.Show($"Logging started!\nFile: {saveFileDialog.FileName}", "Session Logging", 
-                    MessageBoxButton.OK, MessageBoxImage.Information);
+                IsLogging = _hardwareService.IsLogging;
+                MessageBox.Show($"{(IsLogging ? "Logging started!" : "Logging could not start.")}\nFile: {saveFileDialog.FileName}", "Session Logging", 
+                    MessageBoxButton.OK, IsLogging ? MessageBoxImage.Information : MessageBoxImage.Warning);
             }
         }
 
@@ -303,6 +305,8 @@ namespace HardwareVoltageUtility.ViewModels
             Properties.Settings.Default.ShowGraphs = ShowGraphs;
             Properties.Settings.Default.AutoStart = AutoStart;
             Properties.Settings.Default.UpdateInterval = UpdateInterval;
+            Properties.Settings.Default.CpuAlertThreshold = CpuAlertThreshold;
+            Properties.Settings.Default.GpuAlertThreshold = GpuAlertThreshold;
             Properties.Settings.Default.Save();
             
             MessageBox.Show("Settings saved successfully!", "Success", 
