@@ -214,7 +214,7 @@ namespace HardwareVoltageUtility.Services
                             // Fan speeds are only taken when the sensor name mentions "cpu"; other
                             // fans on the same hardware are ignored.
                             if (name.Contains("cpu"))
-                                data.CPUFanRPM = (float)sensor.Value.Value;
+                                data.CPUFanRPM = value;
                             break;
                     }
                 }
@@ -249,7 +249,7 @@ namespace HardwareVoltageUtility.Services
                             break;
                         case SensorType.Fan:
                             if (data.GPUFanRPM == 0) // Only set once
-                                data.GPUFanRPM = (float)sensor.Value.Value;
+                                data.GPUFanRPM = value;
                             break;
                     }
                 }
