@@ -59,7 +59,7 @@ namespace HardwareVoltageUtility.Views
                 MainBorder.BorderBrush = (System.Windows.Media.SolidColorBrush)FindResource("BorderColor");
                 MainBorder.Background = (System.Windows.Media.SolidColorBrush)FindResource("BackgroundCard");
                 MainBorder.Opacity = 0.85;
-                MainBorder.Cursor = System.Windows.Input.Cursors.Arrow;
+                MainBorder.Cursor = Cursors.Arrow;
             }
             else
             {
@@ -70,7 +70,7 @@ namespace HardwareVoltageUtility.Views
                 MainBorder.BorderBrush = (System.Windows.Media.SolidColorBrush)FindResource("AccentPrimary");
                 MainBorder.Background = (System.Windows.Media.SolidColorBrush)FindResource("BackgroundCard");
                 MainBorder.Opacity = 1.0;
-                MainBorder.Cursor = System.Windows.Input.Cursors.SizeAll;
+                MainBorder.Cursor = Cursors.SizeAll;
             }
         }
 
@@ -100,9 +100,9 @@ namespace HardwareVoltageUtility.Views
             {
                 // Each move shifts the window by the cursor's drift from the grab point, e.g. a
                 // grab at (20,10) and a cursor at (25,12) moves the window 5 right and 2 down.
-                var offset = e.GetPosition(this);
-                this.Left += offset.X - _dragStartPoint.X;
-                this.Top += offset.Y - _dragStartPoint.Y;
+                var currentPoint = e.GetPosition(this);
+                this.Left += currentPoint.X - _dragStartPoint.X;
+                this.Top += currentPoint.Y - _dragStartPoint.Y;
             }
         }
 
